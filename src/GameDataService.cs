@@ -64,4 +64,14 @@ public partial class GameDataService : MonoSingleton<GameDataService>
 	public Dictionary<DAMAGETYPE,Sprite> damagetypeicon = new Dictionary<DAMAGETYPE, Sprite>();
 	public Dictionary<GOODEFFECTTYPE,Sprite> goodeffecticon = new Dictionary<GOODEFFECTTYPE, Sprite>();
 	public Dictionary<HITPOINTTYPE,Sprite> hitpointicon = new Dictionary<HITPOINTTYPE, Sprite>();
+
+	void Awake()
+	{
+		SimpleJSON.JSONNode cards = SimpleJSON.JSON.Parse(Resources.Load<TextAsset>("cards").text);
+		for (int c = 0; c < cards.Count; c++)
+		{
+			Object_Card card = new Object_Card(cards[c]);
+			data_cards[card.id] = card;
+		}
+	}
 }

@@ -1,0 +1,17 @@
+public class FightCard_Spell : FightCard {
+	public GOODEFFECTTYPE effecttype;
+	public int duration;
+	public bool canuse = true;
+
+	public FightCard_Spell(bool playercard, Object_Card card, int level) {
+		this.playercard = playercard;
+		this.card = card;
+		this.level = level;
+		target = card.target;
+		effecttype = card.effecttype;
+		duration = card.duration;
+	}
+	public int getValue() {
+		return card.value;
+	}
+}

@@ -1,0 +1,5 @@
+namespace CGame.Utils {
+	public static class VersionService {
+		public const int VERSIONCODE = 1;
+	}
+}
