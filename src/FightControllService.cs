@@ -492,13 +492,6 @@ public class FightControllService : MonoSingleton<FightControllService> {
                         StartCoroutine(cards[c].showDamage(selectedcard.damagetype, selectedcard.getDamageValue()));
                     }
                 }
-                // Cards with id 40 or 60 are destroyed after an area attack and count as a kill
-                // for the other side.
-                if(selectedcard.card.id == 40 || selectedcard.card.id == 60){
-                    selectedcard.destroycard();
-                    selectedcard.ui.draw();
-                    MonoSingleton<FightControllService>.Instance.cardDead(selectedcard);
-                }
                 // Damage is applied only after this wait, so the effects play before health drops.
                 yield return new WaitForSeconds(1.1f);
                 for (int c = 0; c < cards.Length; c++)
@@ -519,6 +512,13 @@ public class FightControllService : MonoSingleton<FightControllService> {
                         }
                         cards[c].draw();
                     }
+                }
+                // Cards with id 40 or 60 are destroyed after an area attack and count as a kill
+                // for the other side.
+                if(selectedcard.card.id == 40 || selectedcard.card.id == 60){
+                    selectedcard.destroycard();
+                    selectedcard.ui.draw();
+                    MonoSingleton<FightControllService>.Instance.cardDead(selectedcard);
                 }
                 MonoSingleton<FightControllService>.Instance.afterDamageCard();
 
