@@ -37,6 +37,9 @@ public class FightTests {
 	static FightCard_Troop firstLiving(UI_Object_Fight_Player_Card[] views) {
 		return views.First(view => !view.fightcard.isdead).fightcard;
 	}
+	static string firstLivingSlot(UI_Object_Fight_Player_Card[] views) {
+		return (System.Array.FindIndex(views, view => !view.fightcard.isdead) + 1).ToString();
+	}
 	static int freePort() {
 		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
@@ -152,13 +155,13 @@ public class FightTests {
 		Assert.Contains("RAGE", scene.fight.playercardsview[0].label.text);
 
 		FightCard_Troop target = firstLiving(scene.fight.enemycardsview);
-		click(scene, "p1 e" + (System.Array.FindIndex(scene.fight.enemycardsview, view => view.fightcard == target) + 1));
+		click(scene, "p1 e" + firstLivingSlot(scene.fight.enemycardsview));
 		Assert.Equal(10 - 6, target.hitpoints);
 		Assert.Equal(2, scene.fight.round);
 
 		target = firstLiving(scene.fight.enemycardsview);
 		int before = target.hitpoints;
-		click(scene, "p1 e" + (System.Array.FindIndex(scene.fight.enemycardsview, view => view.fightcard == target) + 1));
+		click(scene, "p1 e" + firstLivingSlot(scene.fight.enemycardsview));
 		Assert.Equal(before - 3, target.hitpoints);
 		Assert.DoesNotContain("RAGE", scene.fight.playercardsview[0].label.text);
 	}
@@ -171,10 +174,10 @@ public class FightTests {
 		Assert.Equal(new[] { 6, 6, 6, 6 }, hitpoints(scene.fight.playercardsview));
 		Assert.Equal("1", scene.fight.playerkill_count.text);
 
-		click(scene, "p1 e" + (System.Array.FindIndex(scene.fight.enemycardsview, view => !view.fightcard.isdead) + 1));
+		click(scene, "p1 e" + firstLivingSlot(scene.fight.enemycardsview));
 		Assert.Equal(new[] { 6, 6, 6, 6 }, hitpoints(scene.fight.playercardsview));
 
-		click(scene, "p1 e" + (System.Array.FindIndex(scene.fight.enemycardsview, view => !view.fightcard.isdead) + 1));
+		click(scene, "p1 e" + firstLivingSlot(scene.fight.enemycardsview));
 		Assert.Equal(knight.isdead ? 24 : 24 - 4, hitpoints(scene.fight.playercardsview).Sum());
 	}
 
@@ -200,13 +203,21 @@ public class FightTests {
 		FightScene scene = fight(Dragons, Knights);
 		for (int kill = 0; kill < 8; kill++) {
 			scene.click("c1");
-			scene.click("p" + (System.Array.FindIndex(scene.fight.playercardsview, view => !view.fightcard.isdead) + 1));
+			scene.click("p" + firstLivingSlot(scene.fight.playercardsview));
 		}
 		Assert.Equal("You lost", scene.fight.UI_Object_Fight_WinPanel.label.text);
 		Assert.Equal(FIGHTSTATES.FIGHTEND, scene.fight.currentfightstate);
 		Assert.Equal("8", scene.fight.enemykill_count.text);
 		Assert.Equal("7", scene.fight.playerkill_count.text);
 		Assert.True(scene.fight.playerturn);
+
+		scene = fight(Archers, Dragons);
+		for (int turn = 0; turn < 20 && scene.fight.currentfightstate != FIGHTSTATES.FIGHTEND; turn++) {
+			click(scene, "p1 e" + firstLivingSlot(scene.fight.enemycardsview));
+		}
+		Assert.Equal("You won", scene.fight.UI_Object_Fight_WinPanel.label.text);
+		Assert.Equal(FIGHTSTATES.FIGHTEND, scene.fight.currentfightstate);
+		Assert.Equal("8", scene.fight.playerkill_count.text);
 	}
 
 	[Theory]
