@@ -10,4 +10,11 @@ public class FightCard {
     /// The side that owns the card; true means the player.
     /// </summary>
     public bool playercard = true;
+
+	public FightCard(bool playercard, Object_Card card, int level) {
+		this.playercard = playercard;
+		this.card = card;
+		this.level = level;
+		target = card.target;
+	}
 }

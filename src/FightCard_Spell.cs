@@ -3,11 +3,7 @@ public class FightCard_Spell : FightCard {
 	public int duration;
 	public bool canuse = true;
 
-	public FightCard_Spell(bool playercard, Object_Card card, int level) {
-		this.playercard = playercard;
-		this.card = card;
-		this.level = level;
-		target = card.target;
+	public FightCard_Spell(bool playercard, Object_Card card, int level) : base(playercard, card, level) {
 		effecttype = card.effecttype;
 		duration = card.duration;
 	}

@@ -10,11 +10,7 @@ public class FightCard_Troop : FightCard {
 	/// </summary>
 	Dictionary<STATUSTYPE, int> statusuntil = new Dictionary<STATUSTYPE, int>();
 
-	public FightCard_Troop(bool playercard, Object_Card card, int level) {
-		this.playercard = playercard;
-		this.card = card;
-		this.level = level;
-		target = card.target;
+	public FightCard_Troop(bool playercard, Object_Card card, int level) : base(playercard, card, level) {
 		transport = card.transport;
 		damagetype = card.damagetype;
 		hitpoints = card.hitpoints;
