@@ -870,10 +870,10 @@ public class FightControllService : MonoSingleton<FightControllService> {
             }
             yield return new WaitForSeconds(1.1f);
         }
-        // The spell is spent only after its effect, then the turn passes.
+        // The spell is spent only after its effect, then the turn passes unless a kill ended the fight.
         spell.canuse = false;
         redrawSpells();
-        StartCoroutine(triggerTrun());
+        if(currentfightstate != FIGHTSTATES.FIGHTEND){StartCoroutine(triggerTrun());}
         yield return null;
     }
     void redrawSpells()

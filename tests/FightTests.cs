@@ -218,6 +218,14 @@ public class FightTests {
 		Assert.Equal("You won", scene.fight.UI_Object_Fight_WinPanel.label.text);
 		Assert.Equal(FIGHTSTATES.FIGHTEND, scene.fight.currentfightstate);
 		Assert.Equal("8", scene.fight.playerkill_count.text);
+
+		scene = fight(Archers, Dragons, "53");
+		scene.fight.playerkillcount = 7;
+		scene.fight.enemycardsview[0].fightcard.hitpoints = 3;
+		click(scene, "s1 e1");
+		Assert.Equal("You won", scene.fight.UI_Object_Fight_WinPanel.label.text);
+		Assert.Equal(FIGHTSTATES.FIGHTEND, scene.fight.currentfightstate);
+		Assert.True(scene.fight.playerturn);
 	}
 
 	[Theory]
