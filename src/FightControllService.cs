@@ -11,7 +11,7 @@ using System.Linq;
 /// </summary>
 public class FightControllService : MonoSingleton<FightControllService> {
     /// <summary>
-    /// The side that moved first, compared in triggerTrun to count full rounds.
+    /// The side that moved first, compared in triggerTurn to count full rounds.
     /// </summary>
     public bool isplayerstarted = false;
     public bool playerturn = true;
@@ -539,7 +539,7 @@ public class FightControllService : MonoSingleton<FightControllService> {
     /// Clears all selections and flips the turn. round grows only when the turn comes back to the
     /// side that started, which is once per full round.
     /// </summary>
-    IEnumerator triggerTrun(){
+    IEnumerator triggerTurn(){
         for(int c =0; c < playercardsview.Length;c++){
             playercardsview[c].select(false);
         }
@@ -715,7 +715,7 @@ public class FightControllService : MonoSingleton<FightControllService> {
         if(currentfightstate == FIGHTSTATES.ONDAMAGE)
         {
             setNewFightState(FIGHTSTATES.ONENDDAMAGE);
-            StartCoroutine(triggerTrun());
+            StartCoroutine(triggerTurn());
         }
     }
     /// <summary>
@@ -821,7 +821,7 @@ public class FightControllService : MonoSingleton<FightControllService> {
             card.ui.draw();
             yield return new WaitForSeconds(1.1f);
         }
-        StartCoroutine(triggerTrun());
+        StartCoroutine(triggerTurn());
         yield return null;
 
     }
@@ -873,7 +873,7 @@ public class FightControllService : MonoSingleton<FightControllService> {
         // The spell is spent only after its effect, then the turn passes unless a kill ended the fight.
         spell.canuse = false;
         redrawSpells();
-        if(currentfightstate != FIGHTSTATES.FIGHTEND){StartCoroutine(triggerTrun());}
+        if(currentfightstate != FIGHTSTATES.FIGHTEND){StartCoroutine(triggerTurn());}
         yield return null;
     }
     void redrawSpells()
