@@ -93,7 +93,6 @@ public class FightControllService : MonoSingleton<FightControllService> {
             WWWForm request = new WWWForm(); 
             request.AddField("USERID",MonoSingleton<OnlineService>.Instance.getUserId());  
             request.AddField("VERSION", CGame.Utils.VersionService.VERSIONCODE.ToString());     
-            byte[] token = request.data; 
             CGame.Utils.ServerCall call = new CGame.Utils.ServerCall(request,NetworkSettings.LoadEnemyBattleDeck,new CGame.Utils.ServerCall.ServerCallCallback(loadEnemyBattleDeck),false);
             call.Invoke(false);
         }else{
