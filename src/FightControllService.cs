@@ -351,8 +351,7 @@ public class FightControllService : MonoSingleton<FightControllService> {
                             if(!enemycards[c].fightcard.isdead){
                                 // Marks which living enemy cards the new attacker can hit; dead
                                 // ones keep their old marker.
-                                bool caninhit = canhit(card,enemycards[c].fightcard);
-                                enemycards[c].setCanAttack(caninhit);
+                                enemycards[c].setCanAttack(canhit(card,enemycards[c].fightcard));
                             }
                             
                         }
@@ -397,8 +396,7 @@ public class FightControllService : MonoSingleton<FightControllService> {
                         
                     for(int c =0; c < enemycards.Length;c++){
                        if(!enemycards[c].fightcard.isdead){
-                            bool caninhit = canhit(card,enemycards[c].fightcard);
-                            enemycards[c].setCanAttack(caninhit);
+                            enemycards[c].setCanAttack(canhit(card,enemycards[c].fightcard));
                         }
                             
                     }
@@ -604,8 +602,7 @@ public class FightControllService : MonoSingleton<FightControllService> {
                 {
                     if (!enemycards[i].fightcard.isdead)
                     {
-                        bool caninhit = canhit(cards[c].fightcard, enemycards[i].fightcard);
-                        if (caninhit)
+                        if (canhit(cards[c].fightcard, enemycards[i].fightcard))
                         {
                             info++;
                         }
@@ -637,8 +634,7 @@ public class FightControllService : MonoSingleton<FightControllService> {
         {
             if (!enemycards[i].fightcard.isdead)
             {
-                bool caninhit = canhit(card, enemycards[i].fightcard);
-                if (caninhit)
+                if (canhit(card, enemycards[i].fightcard))
                 {
                     return true;
                 }
