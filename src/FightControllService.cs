@@ -582,7 +582,7 @@ public class FightControllService : MonoSingleton<FightControllService> {
     {
         UI_Object_Fight_Player_Card[] cards;
         UI_Object_Fight_Player_Card[] enemycards;
-        int info = 0;
+        int attackpairs = 0;
         if (playerturn)
         {
             cards = playercardsview;
@@ -604,14 +604,14 @@ public class FightControllService : MonoSingleton<FightControllService> {
                     {
                         if (canhit(cards[c].fightcard, enemycards[i].fightcard))
                         {
-                            info++;
+                            attackpairs++;
                         }
                     }
                 }
             }
         }
         
-        if(info == 0)
+        if(attackpairs == 0)
         {
 
             setNewFightState(FIGHTSTATES.SELECTONCARDTODESTROY);
@@ -626,15 +626,11 @@ public class FightControllService : MonoSingleton<FightControllService> {
     /// </summary>
     bool canAttackOnePlayerCard(FightCard_Troop card)
     {
-        
-        UI_Object_Fight_Player_Card[] enemycards;
-        enemycards = playercardsview;
-        
-        for (int i = 0; i < enemycards.Length; i++)
+        for (int i = 0; i < playercardsview.Length; i++)
         {
-            if (!enemycards[i].fightcard.isdead)
+            if (!playercardsview[i].fightcard.isdead)
             {
-                if (canhit(card, enemycards[i].fightcard))
+                if (canhit(card, playercardsview[i].fightcard))
                 {
                     return true;
                 }
